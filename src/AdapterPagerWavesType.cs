@@ -6,11 +6,8 @@ using Android.Views;
 using Android.Widget;
 using Android.Support.V4.View;
 using Android.Support.V7.Widget;
-using Android.Support.Constraints;
 using Android.Content.Res;
 using Android.Support.Design.Widget;
-using Android.Constraints;
-using Android.Support.Graphics.Drawable;
 using Com.XW.Repo;
 
 namespace Advance_Frequency_Generator

@@ -3,7 +3,6 @@ using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Graphics.Drawables.Shapes;
-using Android.Support.V4.Graphics.Drawable;
 using Android.Util;
 using Android.Views;
 using Android.Widget;

@@ -72,7 +72,7 @@ namespace Advance_Frequency_Generator
                     }
                 }
             }
-            else if (toneType == ToneInfo.ToneType.Sawtooth)
+            else if (toneType == ToneInfo.ToneType.Saw)
             {
                 for (int i = 0; i < path_array_lenghth; i++)
                 {
