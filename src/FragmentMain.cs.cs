@@ -243,15 +243,14 @@ namespace Advance_Frequency_Generator
 
         /// <summary>
         /// Maps a slider position to a frequency on an exponential curve, so that the minimum
-        /// position gives minp and the maximum gives maxp. The integer division maxp / minp drops
-        /// any fraction, and a stored minimum of 0 divides by zero.
+        /// position gives minp and the maximum gives maxp. A stored minimum of 0 divides by zero.
         /// </summary>
         public static int lin2log(int z)
         {
             int minp = SharedPreference.GetMinFreq();
             int maxp = SharedPreference.GetMaxFreq();
 
-            double minv = System.Math.Log((double)(maxp / minp)) / (maxp - minp);
+            double minv = System.Math.Log((double)maxp / minp) / (maxp - minp);
 
            return (int) System.Math.Round( maxp / System.Math.Exp(minv * maxp) * System.Math.Exp(minv * z));
         
@@ -265,7 +264,7 @@ namespace Advance_Frequency_Generator
 
             int minp = SharedPreference.GetMinFreq();
             int maxp = SharedPreference.GetMaxFreq();
-            double minv = System.Math.Log((double)(maxp / minp)) / (maxp - minp);
+            double minv = System.Math.Log((double)maxp / minp) / (maxp - minp);
 
             // For a given logarithmic value z, calculate the slider position p
             return (int)System.Math.Round((System.Math.Log((double)(z)) - System.Math.Log(maxp / System.Math.Exp(minv * maxp))) / minv);

@@ -66,3 +66,10 @@ public abstract class AppTest : IDisposable
     /// <summary>The frequency of a block, from its rising zero crossings.</summary>
     protected static int Hertz(short[] block) => 8 * Enumerable.Range(1, block.Length - 1).Count(i => block[i - 1] < 0 && block[i] >= 0);
 }
+
+public static class DeviceExtensions
+{
+    /// <summary>The first view of a type (by name) in the screen's tree, shown or not.</summary>
+    public static Android.Views.View View(this Device device, string type) =>
+        device.Activity.Content.Tree().First(v => v.GetType().Name == type);
+}
