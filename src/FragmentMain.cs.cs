@@ -31,7 +31,7 @@ namespace Advance_Frequency_Generator
         public DrawWaveInTouch view_draw_shape;
         BubbleSeekBar freq, Amp;
         public Button play_pause;
-        bool is_playing;
+        public bool is_playing;
         public ToneInfo toneInfo = new ToneInfo();
         TextView textFreq;
         /// <summary>

@@ -217,7 +217,7 @@ namespace Advance_Frequency_Generator
             {
                 ask_for_ads();
             }
-            oldid = newid;
+            last_itemid = newid;
         }
         public bool OnNavigationItemSelected(IMenuItem item)
         {
@@ -241,6 +241,7 @@ namespace Advance_Frequency_Generator
 
                     newid = Resource.Id.action_2;
                     ((FragmentMain)ListFragments[0])._manualResetEvent.Reset();
+                    ((FragmentMain)ListFragments[0]).is_playing = false;
                     ShowFragment(ListFragments[1], "1");
                     ((FragmentMain)ListFragments[0]).play_pause.Text = GetString(Resource.String.play);
                     show_add(newid, last_itemid);
@@ -255,6 +256,7 @@ namespace Advance_Frequency_Generator
                     }
                     ((FragmentMultiWaves)ListFragments[1]).recyclerView.GetAdapter().NotifyDataSetChanged();
                     ((FragmentMain)ListFragments[0])._manualResetEvent.Reset();
+                    ((FragmentMain)ListFragments[0]).is_playing = false;
                     ((FragmentMain)ListFragments[0]).play_pause.Text = GetString(Resource.String.play);
                     ShowFragment(ListFragments[2], "2");
                     show_add(newid, last_itemid);

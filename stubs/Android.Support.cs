@@ -115,7 +115,7 @@ namespace Android.Support.V4.View
         Android.Views.View Page(int position) => Views.First(v => adapter.IsViewFromObject(v, items[position]));
         internal override IEnumerable<Android.Views.View> Shown => items.Count == 0 ? Enumerable.Empty<Android.Views.View>() : new[] { Page(current) };
 
-        void Transform()
+        internal void Transform()
         {
             for (int i = 0; i < items.Count; i++) transformer?.TransformPage(Page(i), i - current);
         }

@@ -54,7 +54,13 @@ namespace Stubs
             }
         }
 
-        internal static void Layout() => Screen?.TreeObserver.DispatchOnGlobalLayout();
+        /// <summary>A layout pass: pagers place their pages at their new sizes, then the global layout listeners run.</summary>
+        internal static void Layout()
+        {
+            if (Screen?.Content == null) return;
+            foreach (var pager in Screen.Content.Tree().OfType<Android.Support.V4.View.ViewPager>()) pager.Transform();
+            Screen.TreeObserver.DispatchOnGlobalLayout();
+        }
 
         internal static void Open(View root)
         {
