@@ -243,7 +243,7 @@ namespace Advance_Frequency_Generator
 
         /// <summary>
         /// Maps a slider position to a frequency on an exponential curve, so that the minimum
-        /// position gives minp and the maximum gives maxp. A stored minimum of 0 divides by zero.
+        /// position gives minp and the maximum gives maxp.
         /// </summary>
         public static int lin2log(int z)
         {

@@ -101,15 +101,15 @@ namespace Advance_Frequency_Generator
                     //set_view
                     View layout = LayoutInflater.Inflate(Resource.Layout.alert_management_freq, null);
                     EditText code = layout.FindViewById<EditText>(Resource.Id.code);
-                    // Limited to 0–430, so the minimum stays below the 440 floor for the maximum,
-                    // and the gap the log mapping needs is kept.
-                    code.Hint = "0 ~ 430 Hz";
+                    // Limited to 1–430, so the minimum stays below the 440 floor for the maximum,
+                    // and the gap the log mapping needs is kept; the log mapping divides by it.
+                    code.Hint = "1 ~ 430 Hz";
                     builder.SetView(layout);
                     builder.SetPositiveButton(Resources.GetString(Resource.String.alert_management_ok_button), (s, a) =>
                     {
                         try
                         {
-                            if (int.Parse(code.Text) >= 0 && int.Parse(code.Text) <= 430)
+                            if (int.Parse(code.Text) >= 1 && int.Parse(code.Text) <= 430)
                             {
                                 SharedPreference.SetMinFreq(int.Parse(code.Text));
                                 txtminfreq.Text = SharedPreference.GetMinFreq()+ " Hz";
