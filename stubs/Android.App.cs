@@ -57,7 +57,6 @@ namespace Android.Content.PM
     public class PackageInfo : Java.Lang.Object
     {
         public int VersionCode { get; internal set; }
-        public string VersionName { get; internal set; }
     }
 
     public class PackageManager : Java.Lang.Object
@@ -67,7 +66,7 @@ namespace Android.Content.PM
             var manifest = Host.Manifest;
             if ((string)manifest.Attribute("package") != packageName) throw new InvalidOperationException("NameNotFoundException: " + packageName);
             System.Xml.Linq.XNamespace a = "http://schemas.android.com/apk/res/android";
-            return new PackageInfo { VersionCode = (int)manifest.Attribute(a + "versionCode"), VersionName = (string)manifest.Attribute(a + "versionName") };
+            return new PackageInfo { VersionCode = (int)manifest.Attribute(a + "versionCode") };
         }
     }
 }

@@ -20,7 +20,6 @@ namespace Android.Views
         public MotionEventActions Action { get; }
         public float GetX() => x;
         public float GetY() => y;
-        internal MotionEvent Offset(float dx, float dy) => new MotionEvent(Action, x + dx, y + dy);
     }
 
     public interface IMenuItem { int ItemId { get; } }
@@ -143,7 +142,6 @@ namespace Android.Views
             child.Parent = null;
         }
 
-        public int ChildCount => Views.Count;
         public View GetChildAt(int index) => Views[index];
 
         /// <summary>Children lie at the group's origin; a Down goes to the topmost one under the point, and the rest of the gesture follows it.</summary>

@@ -94,12 +94,12 @@ namespace Stubs
             throw new Resources.NotFoundException(kind + "/" + name);
         }
 
-        internal static Stream Open(string path) =>
+        internal static Stream Resource(string path) =>
             App.GetManifestResourceStream(path) ?? throw new Resources.NotFoundException(path);
 
         internal static XElement Xml(string path)
         {
-            using (var s = Open(path)) return XElement.Load(s);
+            using (var s = Resource(path)) return XElement.Load(s);
         }
 
         internal static string Drawable(int id)
