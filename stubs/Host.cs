@@ -114,7 +114,7 @@ namespace Stubs
         {
             foreach (var folder in new[] { "values-" + language, "values" })
             {
-                if (App.GetManifestResourceStream("Resources/" + folder + "/strings.xml") == null) continue;
+                if (!App.GetManifestResourceNames().Contains("Resources/" + folder + "/strings.xml")) continue;
                 var s = Xml("Resources/" + folder + "/strings.xml").Elements("string").FirstOrDefault(e => (string)e.Attribute("name") == name);
                 if (s != null) return s.Value;
             }
