@@ -23,10 +23,10 @@ namespace Advance_Frequency_Generator
         public Android.Support.V4.View.ViewPager pager;
         MainActivity context;
         /// <summary>
-        /// Static, so only one audio thread exists for the whole process. Once started it is never
-        /// replaced, and play/pause only gates it through _manualResetEvent.
+        /// This fragment's one audio thread. Once started it is never replaced, and play/pause only
+        /// gates it through _manualResetEvent; OnDestroy ends it.
         /// </summary>
-        public static Thread MainThread;
+        public Thread MainThread;
         DrawShape view_shape;
         public DrawWaveInTouch view_draw_shape;
         BubbleSeekBar freq, Amp;
@@ -97,6 +97,9 @@ namespace Advance_Frequency_Generator
 
                 MainThread = new Thread(new ThreadStart(() =>
                 {
+                    // The track is released when OnDestroy aborts the thread.
+                    try
+                    {
                     while (true)
                     {
                     // Blocks here while paused, so the loop only generates and writes audio while
@@ -122,6 +125,8 @@ namespace Advance_Frequency_Generator
                     track.Write(toneInfo.generatedSnd, 0, toneInfo.play_lenght);
                     track.Play();
                 }
+                    }
+                    finally { track.Release(); }
 
             }));
                 MainThread.Start();
@@ -132,6 +137,12 @@ namespace Advance_Frequency_Generator
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+        }
+
+        public override void OnDestroy()
+        {
+            MainThread?.Abort();
+            base.OnDestroy();
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container,

@@ -16,18 +16,18 @@ using Android.Content;
 namespace Advance_Frequency_Generator
 {
     /// <summary>
-    /// Fragment that shows up to six layered tones and a combined live preview. The tone list and
-    /// adapter are static, so they outlive recreated fragment instances.
+    /// Fragment that shows up to six layered tones and a combined live preview. The tone list is
+    /// static, so it outlives recreated fragment instances.
     /// </summary>
     public class FragmentMultiWaves : Android.Support.V4.App.Fragment
     {
         MainActivity context;
         public FragmentMultiWaves(MainActivity context) { this.context = context; }
         /// <summary>
-        /// Static so only one redraw loop is started per process, however many times the view is
-        /// created.
+        /// This fragment's one redraw loop, however many times its view is created; OnDestroy ends
+        /// it.
         /// </summary>
-        public static Thread MainThread2;
+        public Thread MainThread2;
         public RecyclerView recyclerView;
         static AdapterRecyclerMultiwaves RecyclerAdapter;
         public static List<DTORecyclerMultiwaves> RecyclerData;
@@ -35,6 +35,12 @@ namespace Advance_Frequency_Generator
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+        }
+
+        public override void OnDestroy()
+        {
+            MainThread2?.Abort();
+            base.OnDestroy();
         }
 
         public Color GenerateRandomColor()
@@ -51,7 +57,7 @@ namespace Advance_Frequency_Generator
             {
                 // Background loop that redraws the preview about 8 times a second. Drawing is
                 // marshalled to the UI thread because views must be touched only there. The loop
-                // never exits.
+                // runs until the fragment is destroyed.
                 MainThread2 = new Thread(() =>
                 {
                     while (true)
@@ -77,15 +83,15 @@ namespace Advance_Frequency_Generator
             View view = context.LayoutInflater.Inflate(Resource.Layout.fragMultiwaves, container, false);
             Button btn_add_new_tone = view.FindViewById<Button>(Resource.Id.add_multiwaves_btn);
             recyclerView = view.FindViewById<RecyclerView>(Resource.Id.fragmultiWavesRecycler);
-            // The list and adapter are created only the first time, seeded with one tone, so
-            // existing tones survive view recreation.
+            // The list is created only the first time, seeded with one tone, so existing tones
+            // survive view recreation; the adapter is made with this fragment's activity.
             if (RecyclerData == null)
             {
                 RecyclerData = new List<DTORecyclerMultiwaves>();
                 RecyclerData.Add(new DTORecyclerMultiwaves());
                 RecyclerData[0].color = GenerateRandomColor();
-                RecyclerAdapter = new AdapterRecyclerMultiwaves(RecyclerData, context);
             }
+            RecyclerAdapter = new AdapterRecyclerMultiwaves(RecyclerData, context);
             view_shape = new DrawMultiWaves(context);
             view_shape.LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.MatchParent);
             (view.FindViewById<LinearLayout>(Resource.Id.linear_courve_shape_fragMultiwaves))

@@ -45,8 +45,7 @@ namespace Advance_Frequency_Generator
     {
         int last_itemid = Resource.Id.action_1;
         /// <summary>
-        /// Static list outlives the activity, so the three tabs are created only once per process
-        /// and reused by later activity instances.
+        /// Static so the tabs can reach each other; each activity fills it with its own three tabs.
         /// </summary>
         public static List<Android.Support.V4.App.Fragment> ListFragments = new List<Android.Support.V4.App.Fragment>();
         public Android.Support.V4.App.Fragment CurrentFragment;
@@ -136,7 +135,9 @@ namespace Advance_Frequency_Generator
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
-            base.OnCreate(savedInstanceState);
+            // Saved fragments are not restored: this activity makes and adds its own tabs below, and
+            // they have no constructor the system could restore them with.
+            base.OnCreate(null);
             // Set before the content view is inflated so layout strings load in the saved
             // language.
             if (!string.IsNullOrEmpty(SharedPreference.get_lang()))
@@ -164,8 +165,8 @@ namespace Advance_Frequency_Generator
 
             BottomNavigationView navigation = FindViewById<BottomNavigationView>(Resource.Id.navigation);
             navigation.SetOnNavigationItemSelectedListener(this);
-            // Skipped when the static list already holds the tabs, which keeps indexes 0, 1 and 2
-            // pointing at the main, multi-wave and settings fragments.
+            // Indexes 0, 1 and 2 point at the main, multi-wave and settings fragments.
+            ListFragments.Clear();
             if (ListFragments.Count == 0)
             {
                 ListFragments.Add(new FragmentMain(this));

@@ -248,6 +248,7 @@ namespace Android.App
 
         protected virtual void OnCreate(Android.OS.Bundle savedInstanceState) { }
         protected virtual void OnResume() { }
+        protected virtual void OnDestroy() { }
         public LayoutInflater LayoutInflater => new LayoutInflater(this);
 
         public void SetContentView(int layoutResID)
@@ -270,6 +271,7 @@ namespace Android.App
                 Finished = true;
                 Host.Popups.RemoveAll(p => p.Context == this);
             }
+            OnDestroy();
         }
     }
 

@@ -129,6 +129,7 @@ namespace Android.Media
 
         public PlayState PlayState { get; private set; } = PlayState.Stopped;
         public void Play() => PlayState = PlayState.Playing;
+        public void Release() => PlayState = PlayState.Stopped;
 
         public int Write(short[] audioData, int offsetInShorts, int sizeInShorts)
         {

@@ -12,6 +12,12 @@ namespace Android.Support.V4.App
     public class FragmentActivity : Android.App.Activity
     {
         public FragmentManager SupportFragmentManager => new FragmentManager(this);
+        internal readonly List<Fragment> Fragments = new List<Fragment>();
+
+        protected override void OnDestroy()
+        {
+            foreach (var fragment in Fragments) fragment.OnDestroy();
+        }
     }
 
     public class Fragment : Java.Lang.Object
@@ -19,6 +25,7 @@ namespace Android.Support.V4.App
         public FragmentActivity Activity { get; internal set; }
         public Android.Views.View View { get; internal set; }
         public virtual void OnCreate(Android.OS.Bundle savedInstanceState) { }
+        public virtual void OnDestroy() { }
         public virtual Android.Views.View OnCreateView(LayoutInflater inflater, ViewGroup container, Android.OS.Bundle savedInstanceState) => null;
         public Android.Content.Res.Resources Resources => Activity.Resources;
         public LayoutInflater LayoutInflater => Activity.LayoutInflater;
@@ -46,6 +53,7 @@ namespace Android.Support.V4.App
             {
                 var container = activity.FindViewById<ViewGroup>(containerViewId);
                 fragment.Activity = activity;
+                activity.Fragments.Add(fragment);
                 fragment.OnCreate(null);
                 fragment.View = fragment.OnCreateView(activity.LayoutInflater, container, null);
                 container.AddView(fragment.View);

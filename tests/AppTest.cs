@@ -33,10 +33,11 @@ public abstract class AppTest : IDisposable
 
     public void Dispose()
     {
-        FragmentMain.MainThread?.Abort();
-        FragmentMain.MainThread = null;
-        FragmentMultiWaves.MainThread2?.Abort();
-        FragmentMultiWaves.MainThread2 = null;
+        if (MainActivity.ListFragments.Count > 0)
+        {
+            Main.MainThread?.Abort();
+            ((FragmentMultiWaves)MainActivity.ListFragments[1]).MainThread2?.Abort();
+        }
         foreach (var tone in FragmentMultiWaves.RecyclerData ?? new List<DTORecyclerMultiwaves>()) tone.MainThread?.Abort();
         FragmentMultiWaves.RecyclerData = null;
         MainActivity.ListFragments.Clear();

@@ -47,6 +47,9 @@ public class SettingsTests : AppTest
     {
         var device = Launch();
         var first = device.Activity;
+        var firstMain = Main;
+        device.Click("play_pause");
+        Wait(0.2);
         device.Click("action_3");
         device.Click("langlayout");
         device.Click("Arabic");
@@ -54,6 +57,14 @@ public class SettingsTests : AppTest
         Assert.Equal("تشغيل", device.Find<Button>("play_pause").Text);
         Assert.Equal("الإعدادات", device.Find<TextView>("action_3").Text);
         Assert.Equal("ar", SharedPreference.get_lang());
+        // The finished activity's audio thread ends; the new tabs play and draw their own.
+        Assert.True(firstMain.MainThread.Join(1000));
+        device.Click("play_pause");
+        Wait(0.4);
+        Assert.InRange(Hertz(LastBlock(1)), 432, 448);
+        device.Click("action_2");
+        Wait(0.3);
+        Assert.NotEmpty(device.View("DrawMultiWaves").Drawing.Paths);
 
         device = Launch();
         Assert.Equal("نغمة", device.Find<TextView>("action_1").Text);
@@ -61,6 +72,11 @@ public class SettingsTests : AppTest
         device.Click("langlayout");
         device.Click("الإنجليزية");
         Assert.Equal("Play", device.Find<Button>("play_pause").Text);
+        var second = device.Activity;
+        device.Click("action_3");
+        device.Click("langlayout");
+        device.Click("Arabic");
+        Assert.True(second.Finished);
     }
 
     [Fact]

@@ -18,7 +18,7 @@ public class SingleToneTests : AppTest
         var block = LastBlock();
         Assert.InRange(block.Max(), 9990, 10000);
         Assert.InRange(Hertz(block), 432, 448);
-        var thread = FragmentMain.MainThread;
+        var thread = Main.MainThread;
 
         device.Click("play_pause");
         Assert.Equal("Play", device.Find<Button>("play_pause").Text);
@@ -32,7 +32,7 @@ public class SingleToneTests : AppTest
         Wait(0.3);
         Assert.True(new FileInfo(Tracks()[0]).Length > paused);
         Assert.Single(Tracks());
-        Assert.Same(thread, FragmentMain.MainThread);
+        Assert.Same(thread, Main.MainThread);
     }
 
     [Fact]
