@@ -139,6 +139,9 @@ namespace Advance_Frequency_Generator
 
                 item.MainThread = new Thread(new ThreadStart(() =>
                 {
+                    // The track is released when deleting the tone aborts the thread.
+                    try
+                    {
                     while (true)
                     {
                         // The loop blocks here while the tone is paused, because Reset on the
@@ -150,6 +153,8 @@ namespace Advance_Frequency_Generator
                         track.Write(item.toneInfo.generatedSnd, 0, item.toneInfo.play_lenght);
                         track.Play();
                     }
+                    }
+                    finally { track.Release(); }
                 }));
                 item.MainThread.Start();
                 #endregion
@@ -250,15 +255,15 @@ namespace Advance_Frequency_Generator
                         }
                         break;
                     case Resource.Id.Txt_sett_Delete:
-                        // The playback thread is stopped before the item is removed; once the item
-                        // is gone, nothing refers to the thread any more.
+                        // The playback thread is stopped, releasing its track, before the item is
+                        // removed; once the item is gone, nothing refers to the thread any more.
                         if (FragmentMultiWaves.RecyclerData[position].MainThread != null)
                         {
                             FragmentMultiWaves.RecyclerData[position].MainThread.Abort();
                         }
                         FragmentMultiWaves.RecyclerData.RemoveAt(position);
                         ((FragmentMultiWaves)MainActivity.ListFragments[1]).recyclerView.GetAdapter().NotifyItemRemoved(position);
-                        ((FragmentMultiWaves)MainActivity.ListFragments[1]).recyclerView.GetAdapter().NotifyItemRangeChanged(position, FragmentMultiWaves.RecyclerData.Count - 1);
+                        ((FragmentMultiWaves)MainActivity.ListFragments[1]).recyclerView.GetAdapter().NotifyItemRangeChanged(position, FragmentMultiWaves.RecyclerData.Count - position);
                         break;
                 }
                 ;
