@@ -162,13 +162,12 @@ namespace Advance_Frequency_Generator
 
         /// <summary>
         /// Maps a touch x to a sample index, shifted down by one and clamped at 0. With width 480
-        /// and 100 samples the step is 4 after integer division, so x = 200 gives index 49. A view
-        /// narrower than the sample count makes step_ zero.
+        /// and 100 samples the step is 4.8, the same as update() draws, so x = 200 gives index 40.
         /// </summary>
         int get_touch_indix(float touchX)
         {
             int res = 0;
-            int step_ = Width / PathArray.Count;
+            float step_ = Width / (float)PathArray.Count;
             res = (int)(touchX / step_);
             if (res != 0)
                 return res - 1;

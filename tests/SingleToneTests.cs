@@ -138,8 +138,9 @@ public class SingleToneTests : AppTest
     public void A_drawn_wave_turns_to_custom_and_plays_the_drawn_shape()
     {
         var device = Launch();
-        device.Touch("drawview", 10, 20, 120, 20, 200, 20);
-        Assert.All(Main.view_draw_shape.PathArray.Skip(1).Take(49), v => Assert.Equal(90, v));
+        device.Touch("drawview", 10, 20, 120, 20, 245, 20);
+        Assert.All(Main.view_draw_shape.PathArray.Skip(1).Take(50), v => Assert.Equal(90, v));
+        Assert.NotEqual(90, Main.view_draw_shape.PathArray[51]);
         Assert.Equal(4, Main.pager.CurrentItem);
         Assert.True(device.Find<RadioButton>("Coustom").Checked);
         Assert.False(device.Find<RadioButton>("Sine").Checked);
