@@ -29,7 +29,7 @@ namespace Advance_Frequency_Generator
         /// </summary>
         public Thread MainThread2;
         public RecyclerView recyclerView;
-        static AdapterRecyclerMultiwaves RecyclerAdapter;
+        AdapterRecyclerMultiwaves RecyclerAdapter;
         public static List<DTORecyclerMultiwaves> RecyclerData;
         DrawMultiWaves view_shape;
         public override void OnCreate(Bundle savedInstanceState)

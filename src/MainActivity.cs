@@ -167,12 +167,9 @@ namespace Advance_Frequency_Generator
             navigation.SetOnNavigationItemSelectedListener(this);
             // Indexes 0, 1 and 2 point at the main, multi-wave and settings fragments.
             ListFragments.Clear();
-            if (ListFragments.Count == 0)
-            {
-                ListFragments.Add(new FragmentMain(this));
-                ListFragments.Add(new FragmentMultiWaves(this));
-                ListFragments.Add(new FragmentSettings(this));
-            }
+            ListFragments.Add(new FragmentMain(this));
+            ListFragments.Add(new FragmentMultiWaves(this));
+            ListFragments.Add(new FragmentSettings(this));
 
 
             // Fragments are only added when this instance has no transaction yet; adding them
